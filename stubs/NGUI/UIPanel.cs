@@ -1,0 +1,4 @@
+// A plain stand-in for NGUI's UIPanel: the panel whose objects RefreshUI updates.
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour { }
