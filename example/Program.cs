@@ -25,23 +25,28 @@ public static class Program {
 			Console.WriteLine("> " + line.Trim());
 			EnemyBehaviour enemy = null;
 			string value = words.Length > 1 ? words[1] : null;
-			switch (words[0]){
-				case "run":
-					for (int frames = (int)Math.Round(float.Parse(value) / Time.deltaTime); frames > 0; frames--)
-						Engine.Frame();
-					break;
-				case "tilt": Input.acceleration = new Vector3(float.Parse(value), 0, 0); break;
-				case "accel": Post(NotificationType.OnTouchedScreenAccel, value == "on"); break;
-				case "fire": Post(NotificationType.OnTouchedScreenFire, value == "on"); break;
-				case "playagain": NotificationCenter.defaultCenter.postNotification(new Notification(NotificationType.OnPressedPlayAgain)); break;
-				case "hit" when words.Length == 3: enemy = scene.Hit(int.Parse(words[2]), value == "back"); break;
-				case "bullet": scene.Controls.ReceiveDamageByBullet(float.Parse(value), scene.Player.transform.position); break;
-				case "fadein" when value == null: scene.Fade.FadeIn(); break;
-				case "fadein": scene.Fade.FadeIn(float.Parse(value)); break;
-				case "fadeout" when value == null: scene.Fade.FadeOut(); break;
-				case "fadeout": scene.Fade.FadeOut(float.Parse(value)); break;
-				case "stopfade": scene.Fade.StopFading(); break;
-				default: Console.WriteLine(Usage); continue;
+			try {
+				switch (words[0]){
+					case "run":
+						for (int frames = (int)Math.Round(float.Parse(value) / Time.deltaTime); frames > 0; frames--)
+							Engine.Frame();
+						break;
+					case "tilt": Input.acceleration = new Vector3(float.Parse(value), 0, 0); break;
+					case "accel": Post(NotificationType.OnTouchedScreenAccel, value == "on"); break;
+					case "fire": Post(NotificationType.OnTouchedScreenFire, value == "on"); break;
+					case "playagain": NotificationCenter.defaultCenter.postNotification(new Notification(NotificationType.OnPressedPlayAgain)); break;
+					case "hit" when words.Length == 3: enemy = scene.Hit(int.Parse(words[2]), value == "back"); break;
+					case "bullet": scene.Controls.ReceiveDamageByBullet(float.Parse(value), scene.Player.transform.position); break;
+					case "fadein" when value == null: scene.Fade.FadeIn(); break;
+					case "fadein": scene.Fade.FadeIn(float.Parse(value)); break;
+					case "fadeout" when value == null: scene.Fade.FadeOut(); break;
+					case "fadeout": scene.Fade.FadeOut(float.Parse(value)); break;
+					case "stopfade": scene.Fade.StopFading(); break;
+					default: Console.WriteLine(Usage); continue;
+				}
+			} catch (Exception e) when (e is FormatException || e is ArgumentNullException) {
+				Console.WriteLine(Usage);
+				continue;
 			}
 			Status(scene, enemy);
 		}
