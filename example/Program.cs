@@ -27,10 +27,7 @@ public static class Program {
 			string value = words.Length > 1 ? words[1] : null;
 			try {
 				switch (words[0]){
-					case "run":
-						for (int frames = (int)Math.Round(float.Parse(value) / Time.deltaTime); frames > 0; frames--)
-							Engine.Frame();
-						break;
+					case "run": Run(float.Parse(value)); break;
 					case "tilt": Input.acceleration = new Vector3(float.Parse(value), 0, 0); break;
 					case "accel": Post(NotificationType.OnTouchedScreenAccel, value == "on"); break;
 					case "fire": Post(NotificationType.OnTouchedScreenFire, value == "on"); break;
@@ -52,7 +49,16 @@ public static class Program {
 		}
 	}//end Main
 
-	static void Post(NotificationType type, bool on){
+	/// <summary>
+	/// Runs frames of Time.deltaTime for the given seconds.
+	/// </summary>
+	public static void Run(float seconds){
+		for (int frames = (int)Math.Round(seconds / Time.deltaTime); frames > 0; frames--)
+			Engine.Frame();
+	}
+
+	// A touch, as the screen's buttons post it.
+	public static void Post(NotificationType type, bool on){
 		NotificationCenter.defaultCenter.postNotification(new BoolNotification(type, on));
 	}
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 /// <summary>
 /// One test a job, as the example plays it.

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 /// <summary>
 /// The rules that the jobs rest on.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 // The engine's state is static.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,11 +40,6 @@ public abstract class SceneTest : IDisposable {
 	void CountCarDestroyed(){ carDestroyedEvents++; }
 	void CountPlayAgain(){ playAgainEvents++; }
 
-	protected static void Run(float seconds){
-		for (int frames = (int)Math.Round(seconds / Time.deltaTime); frames > 0; frames--)
-			Engine.Frame();
-	}
-
 	// The intro takes 4 s: 1.5 units a second over the 6 from StartPosition to GamePlayPosition.
 	protected static void RunIntro(){
 		Run(4.2f);
@@ -51,10 +47,6 @@ public abstract class SceneTest : IDisposable {
 
 	protected static void Tilt(float x){
 		Input.acceleration = new Vector3(x, 0, 0);
-	}
-
-	protected static void Post(NotificationType type, bool value){
-		NotificationCenter.defaultCenter.postNotification(new BoolNotification(type, value));
 	}
 
 	protected static void AssertEmission(bool expected, params ParticleSystem[] systems){

@@ -24,7 +24,7 @@ namespace UnityEngine {
 		public Vector3 velocity;
 
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { velocity += force; }
+		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
 	}
 
 	public class Collider : Behaviour { }
