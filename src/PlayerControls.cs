@@ -476,9 +476,9 @@ public class PlayerControls : MonoBehaviour {
 		float endTime = (Time.time + duration);
 		while (Time.time < endTime) {
 		    // Fetched again each cycle so children added meanwhile are included.
-		    Renderer[] rendererers = gameObject.GetComponentsInChildren<Renderer>();
-			for (int i = 0; i < rendererers.Length; i++) {
-		        rendererers[i].enabled = (false);
+		    Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+			for (int i = 0; i < renderers.Length; i++) {
+		        renderers[i].enabled = (false);
 		    }//end for
 			
 			LensFlare[] flares = gameObject.GetComponentsInChildren<LensFlare>();
@@ -488,8 +488,8 @@ public class PlayerControls : MonoBehaviour {
 			
 		    yield return new WaitForSeconds (0.2f);
 		
-		    for (int i = 0; i < rendererers.Length; i++) {
-		        rendererers[i].enabled = (true);
+		    for (int i = 0; i < renderers.Length; i++) {
+		        renderers[i].enabled = (true);
 		    }//end for
 		
 			//blink flare when hit
